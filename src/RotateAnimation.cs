@@ -1,0 +1,21 @@
+using UnityEngine;
+using SLua;
+
+/// <summary>
+/// Lerps Euler angles component by component, so the path follows the numbers, not the shortest
+/// rotation.
+/// </summary>
+[CustomLuaClass]
+public class RotateAnimation : TTweenAnimation
+{
+    public Vector3 from = Vector3.zero;
+    public Vector3 to = Vector3.one * 180;
+    protected override void TweenPlayIntervarl(float value)
+    {
+        tv3 = transform.localEulerAngles;
+
+        tv3 = from * (1 - value) + to * value;
+
+        transform.localEulerAngles = tv3;
+    }
+}
