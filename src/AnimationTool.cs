@@ -63,6 +63,11 @@ public class AnimationTool : TrunkAnimation
 
     public static void SetObjectAlpha(GameObject o, float alpha)
     {
+        var cg = o.GetComponent<CanvasGroup>();
+        if (cg != null)
+        {
+            cg.alpha = alpha;
+        }
     }
 
     /// <summary>

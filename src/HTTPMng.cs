@@ -7,7 +7,7 @@ public class HTTPMng : MonoBehaviour
 {
 
     public static HTTPMng instance;
-    private string host = "http://apis.scores-server.example/uploadShadowScore";
+    public string host = "http://apis.scores-server.example/uploadShadowScore";
     // Use this for initialization
     void Awake()
     {

@@ -84,11 +84,12 @@ public class STCMainUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Adds the handler each time; the callers unsubscribe via OnDisable before leaving, keeping at
-    /// most one subscription.
+    /// Removes the handler before adding it, since Show also runs from Start after the splash
+    /// showed the menu, keeping at most one subscription.
     /// </summary>
     public void Show()
     {
+        BlueToothManager.instance.mainClickEvent -= HandleBlue;
         BlueToothManager.instance.mainClickEvent += HandleBlue;
         if (blueConnect.firstConnectEvent == null && isStarted)
         {
