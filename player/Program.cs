@@ -1,6 +1,5 @@
-// The start: builds the scene, runs frames, takes remote/controller commands on stdin, prints the screen.
+// The start: builds the scene, runs frames, reads commands from stdin, prints the screen.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -8,11 +7,8 @@ using UnityEngine.EventSystems;
 
 static class Program
 {
-    static readonly Dictionary<string, KeyCode> keys = new Dictionary<string, KeyCode>
-    {
-        { "up", KeyCode.UpArrow }, { "down", KeyCode.DownArrow }, { "left", KeyCode.LeftArrow },
-        { "right", KeyCode.RightArrow }, { "enter", KeyCode.Return }, { "esc", KeyCode.Escape },
-    };
+    static readonly string[] names = { "up", "down", "left", "right", "enter", "esc" };
+    static readonly KeyCode[] keys = { KeyCode.UpArrow, KeyCode.DownArrow, KeyCode.LeftArrow, KeyCode.RightArrow, KeyCode.Return, KeyCode.Escape };
 
     static void Main()
     {
@@ -30,9 +26,10 @@ static class Program
             var arg = a.Length > 1 ? a[1] : "";
             float f = 0.5f;
             Console.WriteLine("# " + line.Trim());
-            if (keys.TryGetValue(a[0], out var k))
+            var k = Array.IndexOf(names, a[0]);
+            if (k >= 0)
             {
-                Engine.Press(k);
+                Engine.Press(keys[k]);
             }
             else if (a[0] == "click" || a[0] == "connect")
             {
@@ -44,7 +41,7 @@ static class Program
             }
             else if (a[0] != "wait" || !float.TryParse(arg, out f))
             {
-                Console.WriteLine("commands: up down left right enter esc click | connect ID | drag DX | wait SECONDS");
+                Console.WriteLine("unknown command");
                 continue;
             }
             Engine.Run(f);
@@ -61,7 +58,6 @@ static class Program
         var h = Engine.Roots().SelectMany(r => r.GetComponentsInChildren<MonoBehaviour>()).OfType<IDragHandler>().FirstOrDefault();
         if (h == null)
         {
-            Console.WriteLine("nothing to drag");
             return;
         }
         var e = new PointerEventData(EventSystem.current) { delta = new Vector2(dx, 0) };
@@ -72,44 +68,26 @@ static class Program
 
     static void Print()
     {
-        foreach (var r in Engine.Roots())
+        foreach (var r in Engine.Roots().Where(r => r.activeSelf && r.transform.childCount > 0))
         {
-            if (r.activeSelf && r.transform.childCount > 0)
-            {
-                Node(r.transform, "");
-            }
+            Node(r.transform, "");
         }
         var f = EventSystem.current.currentSelectedGameObject;
         if (f && !f.activeInHierarchy)
         {
             Console.WriteLine("focus (hidden): " + f.name);
         }
-        var am = AudioManager.instance;
-        var s = am ? am.GetComponent<AudioSource>() : null;
-        if (s && s.isPlaying && s.clip)
+        var s = AudioManager.instance.GetComponent<AudioSource>();
+        if (s.isPlaying)
         {
             Console.WriteLine("music: " + s.clip.name);
         }
         Console.WriteLine();
     }
 
-    static List<Transform> Kids(Transform t)
-    {
-        var l = new List<Transform>();
-        for (int i = 0; i < t.childCount; i++)
-        {
-            if (t.GetChild(i).gameObject.activeSelf)
-            {
-                l.Add(t.GetChild(i));
-            }
-        }
-        return l;
-    }
+    static Transform[] Kids(Transform t) => Enumerable.Range(0, t.childCount).Select(t.GetChild).Where(c => c.gameObject.activeSelf).ToArray();
 
-    static int Height(Transform t)
-    {
-        return 1 + Kids(t).Select(Height).DefaultIfEmpty(0).Max();
-    }
+    static int Height(Transform t) => 1 + Kids(t).Select(Height).DefaultIfEmpty(0).Max();
 
     // Small subtrees and buttons print on one line, children in parentheses.
     static void Node(Transform t, string ind)
@@ -122,15 +100,16 @@ static class Program
         Console.WriteLine(ind + Info(t.gameObject));
         var ks = Kids(t);
         // Long lists (the score grid) print three to a line.
-        for (int i = 0; i < ks.Count; i += ks.Count > 20 ? 3 : 1)
+        for (int i = 0; i < ks.Length; i += 3)
         {
-            if (ks.Count > 20)
+            if (ks.Length > 20)
             {
                 Console.WriteLine(ind + "  " + string.Join(" | ", ks.Skip(i).Take(3).Select(k => Flat(k, false))));
+                continue;
             }
-            else
+            foreach (var k in ks.Skip(i).Take(3))
             {
-                Node(ks[i], ind + "  ");
+                Node(k, ind + "  ");
             }
         }
     }
@@ -138,7 +117,7 @@ static class Program
     static string Flat(Transform t, bool pos = true)
     {
         var k = Kids(t);
-        return Info(t.gameObject, pos) + (k.Count > 0 ? " (" + string.Join(" ", k.Select(c => Flat(c))) + ")" : "");
+        return Info(t.gameObject, pos) + (k.Length > 0 ? " (" + string.Join(" ", k.Select(c => Flat(c))) + ")" : "");
     }
 
     static string Info(GameObject g, bool pos = true)
@@ -160,11 +139,6 @@ static class Program
         {
             s += "=" + im.sprite.name;
         }
-        var tg = g.GetComponent<Toggle>();
-        if (tg && tg.isOn)
-        {
-            s += " on";
-        }
         var cg = g.GetComponent<CanvasGroup>();
         if (cg && cg.alpha < 1)
         {
@@ -173,7 +147,7 @@ static class Program
         var mr = g.GetComponent<MeshRenderer>();
         if (mr && mr.enabled)
         {
-            var tex = mr.sharedMaterial ? mr.sharedMaterial.GetTexture("_MainTex") : null;
+            var tex = mr.sharedMaterial.GetTexture("_MainTex");
             s += " [mesh" + (tex ? " " + tex.name : "") + "]";
         }
         return s;
