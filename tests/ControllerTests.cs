@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 using Xunit;
 using K = UnityEngine.KeyCode;
@@ -5,23 +6,34 @@ using K = UnityEngine.KeyCode;
 public class ControllerTests
 {
     [Fact]
-    public void FirstConnectEventRunsOnlyOnTheFirstConnection()
+    public void FirstConnectionUploadsOnceThenTheMenuUploadsOnShow()
     {
         H.Menu();
-        var bc = H.Ui("BlueConnect").GetComponent<BlueToothUIConnect>();
-        var upload = bc.firstConnectEvent;
-        Assert.NotNull(upload);
-        int n = 0;
-        bc.firstConnectEvent = () => { n++; upload(); };
-        H.Send("OnConnected", "D1");
-        Assert.Equal(1, n);
-        Assert.Equal("D1", BlueToothManager.instance.did);
-        Assert.True(H.On("BlueConnect"));
-        Engine.Run(2);
-        Assert.False(H.On("BlueConnect"));
-        H.Send("OnConnected", "D1");
-        Assert.Equal(1, n);
-        Assert.True(H.On("BlueConnect"));
+        HTTPMng.instance.host = H.Serve(out var server);
+        try
+        {
+            PlayerPrefs.SetInt("lv5", 3);
+            HTTPMng.instance.UploadScore("D1", () => { });
+            Engine.Run(0.1f);
+            PlayerPrefs.path = Path.GetTempFileName();
+            H.Send("OnConnected", "D1");
+            Assert.Equal(3, JModel.GetStar(5));
+            Assert.True(H.On("BlueConnect"));
+            Engine.Run(2);
+            Assert.False(H.On("BlueConnect"));
+            PlayerPrefs.path = Path.GetTempFileName();
+            H.Send("OnConnected", "D1");
+            Assert.True(H.On("BlueConnect"));
+            Assert.Equal(0, JModel.GetStar(5));
+            H.Key(K.RightArrow, 3);
+            H.Key(K.Return, 2);
+            Assert.True(H.On("MainMenu"));
+            Assert.Equal(3, JModel.GetStar(5));
+        }
+        finally
+        {
+            server.Stop();
+        }
     }
 
     [Fact]
@@ -39,6 +51,11 @@ public class ControllerTests
     {
         H.Menu();
         PlayerPrefs.SetInt("maxLv", 3);
+        H.Key(K.RightArrow, 3);
+        H.Key(K.Return);
+        H.Send("OnMainClick");
+        Assert.True(H.On("Help") && !H.On("BlueOpen"));
+        H.Key(K.Escape);
         H.Send("OnMainClick");
         Assert.True(H.On("BlueOpen"));
         H.Key(K.Escape);

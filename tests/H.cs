@@ -73,6 +73,13 @@ static class H
 
     public static void Near(Vector3 a, Vector3 b) => Assert.True((a - b).magnitude < 1e-3f, a + " != " + b);
 
+    public static string Serve(out HttpListener server)
+    {
+        var p = FreePort();
+        server = ScoreServer.Start(p);
+        return "http://127.0.0.1:" + p + "/";
+    }
+
     public static int FreePort()
     {
         var l = new TcpListener(IPAddress.Loopback, 0);

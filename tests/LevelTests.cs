@@ -35,13 +35,14 @@ public class LevelTests
         H.Key(K.RightArrow);
         H.Key(K.Return);
         s = GameObject.Find("L02(Clone)").GetComponentsInChildren<GAShap>();
+        H.Key(K.UpArrow);
         Solve(s, s.Length - 1, s.Length);
         H.Key(K.Return);
         Assert.All(s, b => Assert.Equal(b == s[^1] ? "Game/N" + s.Length : "Game/Nw", Tex(b)));
         Assert.True(!s[^1].numObj.activeSelf && s[0].numObj.activeSelf);
         H.Key(K.LeftArrow, s.Length);
         Solve(s, 0, s.Length - 1);
-        H.Key(K.Return);
+        H.Send("OnMainClick");
         Assert.Equal(2, JModel.GetStar(2));
         Assert.Equal(3, JModel.GetMaxLv());
     }
@@ -56,8 +57,12 @@ public class LevelTests
         Assert.Equal("Close", H.Sel);
         H.Key(K.Escape);
         Assert.False(H.On("QuitPanel"));
+        H.Key(K.RightArrow);
+        Assert.Equal(s[1].numObj.name, H.Sel);
         H.Key(K.UpArrow);
-        Assert.False(s[0].numObj.activeSelf);
+        Assert.False(s[1].numObj.activeSelf);
+        H.Key(K.DownArrow, 2);
+        Assert.True(s[1].numObj.activeSelf);
         H.Key(K.Escape);
         H.Key(K.RightArrow);
         H.Key(K.Return);

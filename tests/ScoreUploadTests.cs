@@ -8,12 +8,11 @@ public class ScoreUploadTests
     public void UploadSendsStarsAndMergesTheServersAnswer()
     {
         H.Fresh();
-        int port = H.FreePort(), n = 0;
-        var server = ScoreServer.Start(port);
+        int n = 0;
+        var http = new GameObject("m").AddComponent<HTTPMng>();
+        http.host = H.Serve(out var server);
         try
         {
-            var http = new GameObject("m").AddComponent<HTTPMng>();
-            http.host = "http://127.0.0.1:" + port + "/";
             void Up(string did)
             {
                 http.UploadScore(did, () => n++);

@@ -32,6 +32,7 @@ public class ScreenTests
         H.Menu();
         var music = H.Audio.clip;
         Assert.Equal("bg_main", music.name);
+        Assert.True(H.Audio.loop && H.Audio.isPlaying);
         Assert.Equal("Play", H.Sel);
         H.Key(K.LeftArrow);
         Assert.Equal("Play", H.Sel);
