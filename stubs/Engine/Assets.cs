@@ -52,9 +52,7 @@ namespace UnityEngine
             : new Dictionary<string, int>());
 
         public static int GetInt(string key, int defaultValue = 0) => Data.TryGetValue(key, out var v) ? v : defaultValue;
-        public static bool HasKey(string key) => Data.ContainsKey(key);
         public static void SetInt(string key, int value) { Data[key] = value; Save(); }
-        public static void DeleteAll() { Data.Clear(); Save(); }
         public static void Save() => File.WriteAllLines(path, Data.Select(p => p.Key + "=" + p.Value));
     }
 
@@ -139,7 +137,6 @@ namespace UnityEngine
         public bool loop;
         public bool isPlaying { get; private set; }
         public void Play() => isPlaying = clip != null;
-        public void Stop() => isPlaying = false;
     }
 
     public class Camera : Component { }
@@ -163,7 +160,6 @@ namespace UnityEngine
         readonly Task task;
         public string text { get; private set; } = "";
         public string error { get; private set; }
-        public bool isDone => task.IsCompleted;
         public override bool keepWaiting { get { task.Wait(); return false; } }
 
         public WWW(string url, WWWForm form) { task = Post(url, form); }

@@ -10,7 +10,6 @@ namespace UnityEngine
 
     public class HideInInspector : Attribute { }
     public class ExecuteInEditMode : Attribute { }
-    public class SerializeField : Attribute { }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
     public class RequireComponent : Attribute
@@ -31,7 +30,6 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) => !(a == b);
         public override bool Equals(object o) => o is Object b ? this == b : o == null && !this;
         public override int GetHashCode() => base.GetHashCode();
-        public override string ToString() => name;
 
         public static void Destroy(Object o) { if (o) Engine.destroyQueue.Add(o); }
         public static void DestroyImmediate(Object o) { if (o) Engine.DestroyNow(o); }

@@ -1,11 +1,10 @@
 // Stand-in for Unity's Transform and RectTransform: local position, rotation (Euler in Z, X, Y order) and scale in a hierarchy.
-using System.Collections;
 using System.Collections.Generic;
 using N = System.Numerics;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform _parent;
         internal readonly List<Transform> children = new List<Transform>();
@@ -16,7 +15,6 @@ namespace UnityEngine
         public Transform parent { get => _parent; set => SetParent(value); }
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
         static N.Vector3 V(Vector3 v) => new N.Vector3(v.x, v.y, v.z);
         static Vector3 V(N.Vector3 v) => new Vector3(v.X, v.Y, v.Z);
@@ -110,7 +108,6 @@ namespace UnityEngine
             return t;
         }
 
-        public int GetSiblingIndex() => _parent == null ? 0 : _parent.children.IndexOf(this);
 
         public void SetSiblingIndex(int index)
         {
