@@ -49,8 +49,8 @@ public class FantasyLineAnimation : TTweenAnimation
         float offsetValue = fantasyCurve.Evaluate(value);
         // Rotating (cos, sin) by 90 degrees gives the perpendicular, e.g. a path along +x bends
         // toward +y when the curve is positive.
-        v3.x = -offsetValue * sinResult;
-        v3.y = offsetValue * cosResult;
+        v3.x = isLockAxes.x == 1 ? 0 : -offsetValue * sinResult;
+        v3.y = isLockAxes.y == 1 ? 0 : offsetValue * cosResult;
 
         transform.localPosition = (from * (1 - value) + to * value) + v3;
 

@@ -34,7 +34,9 @@ public class GAShadow : MonoBehaviour {
         Check();
         UpdateMesh(m);
 
-        mat = new Material(Shader.Find("Unlit/ShadowProjection"));
+        if (mat == null) {
+            mat = new Material(Shader.Find("Unlit/ShadowProjection"));
+        }
         mr.enabled = true;
         mr.material = mat;
     }

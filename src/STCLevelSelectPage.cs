@@ -131,11 +131,11 @@ public class STCLevelSelectPage : MonoBehaviour,IBeginDragHandler, IDragHandler,
         {
             var prevSelect = selectLevel;
 
-            if (kc == KeyCode.RightArrow)
+            if (kc == KeyCode.RightArrow && rowSelect == 1)
             {
                 selectLevel += 1;
             }
-            else if(kc == KeyCode.LeftArrow)
+            else if(kc == KeyCode.LeftArrow && rowSelect == 1)
             {
                 selectLevel -= 1;
             }
@@ -285,6 +285,7 @@ public class STCLevelSelectPage : MonoBehaviour,IBeginDragHandler, IDragHandler,
             // The drag moves the centre slot at half speed and accumulates in xg.
             pos.x += delta * 0.5f;
             xg += delta * 0.5f;
+            tt.anchoredPosition = pos;
 
             var temp = pos.x - this.pos[3].x;
             temp = xg;

@@ -104,6 +104,7 @@ public class STCMainUI : MonoBehaviour
 	    // Escape on the main menu opens the quit dialog rather than quitting.
 	    ButtonControllers.instance.OnEscape = () =>
 	    {
+	        OnDisable();
 	        mask.SetActive(true);
 	        quitGame.Show();
 	    };

@@ -107,7 +107,7 @@ public class STCScorePanel : MonoBehaviour
                     sx += 1;
                     // On the last row, moving right past the last filled cell jumps to the close
                     // button.
-                    if (sy == JModel.totalLevel / 3 && sx > Mathf.Min(sx, JModel.totalLevel % 3-1))
+                    if (sy == (JModel.totalLevel - 1) / 3 && sx > Mathf.Min(sx, (JModel.totalLevel - 1) % 3))
                     {
                         sx = 3;
                     }
@@ -120,7 +120,7 @@ public class STCScorePanel : MonoBehaviour
                 {
                     sy -= 1;
                 }
-                sy = Mathf.Clamp(sy, 0, JModel.totalLevel / 3);
+                sy = Mathf.Clamp(sy, 0, (JModel.totalLevel - 1) / 3);
                 sx = Mathf.Min(3, sx);
                 // Moving left from column 0 wraps to column 2 of the previous row, or stays put on
                 // the first row.
@@ -139,9 +139,9 @@ public class STCScorePanel : MonoBehaviour
 
                 // Keeps the cursor inside a partly filled last row, e.g. 10 levels leave one cell
                 // so sx becomes 0.
-                if (sy == JModel.totalLevel / 3 && sx <= 2)
+                if (sy == (JModel.totalLevel - 1) / 3 && sx <= 2)
                 {
-                    sx = Mathf.Min(sx, JModel.totalLevel % 3-1);
+                    sx = Mathf.Min(sx, (JModel.totalLevel - 1) % 3);
                 }
                 
                 ShowSelect();

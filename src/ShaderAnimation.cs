@@ -34,7 +34,7 @@ public class ShaderAnimation : TTweenAnimation
                 // infinity.
                 var toZ = 1 / toV.z;
                 var fromZ = 1 / fromV.z;
-                var toV1 = new Vector3(toV.x, toV.y, 1 / ((fromZ - (fromZ - toZ) * value) * value));
+                var toV1 = new Vector3(toV.x, toV.y, 1 / (fromZ - (fromZ - toZ) * value));
                 mat.SetVector(shaderName, Vector3.Lerp(fromV, toV1, value));
                 break;
             case ShaderAnimationType.Color:

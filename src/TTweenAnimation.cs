@@ -60,7 +60,7 @@ public abstract class TTweenAnimation : FrameAnimation
         if (startValue >= 0)
         {
             fframe = startValue;
-            TweenPlayIntervarl(animationCurve.Evaluate(fframe));
+            TweenPlayIntervarl(animationCurve.Evaluate((fframe - delay) / duration));
         }
     }
 

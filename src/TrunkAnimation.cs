@@ -182,13 +182,16 @@ public class TrunkAnimation : MonoBehaviour
     }
 
     /// <summary>
-    /// Counts down by this object's update time and cleans up its entry when done; a duplicate id
-    /// would throw on Add.
+    /// Counts down by this object's update time and cleans up its entry when done; an id left
+    /// behind by a stopped wait restarts its countdown.
     /// </summary>
     protected IEnumerator WaitTime(float second, long id)
     {
-        currentWaitTime.Add(id, second);
-        keys.Add(id);
+        currentWaitTime[id] = second;
+        if (!keys.Contains(id))
+        {
+            keys.Add(id);
+        }
         while (currentWaitTime[id] > 0)
         {
             yield return new WaitForEndOfFrame();

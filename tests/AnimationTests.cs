@@ -58,11 +58,17 @@ public class AnimationTests
         var f = Tw<FantasyLineAnimation>();
         f.to = new Vector3(10, 0, 0);
         f.fantasyCurve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.5f, 1), new Keyframe(1, 0));
-        var all = new TTweenAnimation[] { a, s, r, l, rt, c, m, uv, sh[0], sh[1], sh[2], f };
+        var fx = Tw<FantasyLineAnimation>();
+        fx.transform.localPosition = new Vector3(3, 0, 0);
+        fx.isLockAxes = new Vector3(1, 0, 1);
+        fx.to = new Vector3(0, 10, 0);
+        fx.fantasyCurve = f.fantasyCurve;
+        var all = new TTweenAnimation[] { a, s, r, l, rt, c, m, uv, sh[0], sh[1], sh[2], f, fx };
         foreach (var t in all)
         {
             t.Play();
         }
+        H.Near(sh[1].fromV, (Vector3)H.Prop(mat, "_P1"));
         Engine.Run(0.3f);
         Assert.True(f.transform.localPosition.y > 1);
         Engine.Run(0.6f);
@@ -79,6 +85,7 @@ public class AnimationTests
         H.Near(new Vector3(2, 4, 2), (Vector3)H.Prop(mat, "_P1"));
         Assert.Equal(Color.black, H.Prop(mat, "_P2"));
         H.Near(new Vector3(10, 0, 0), f.transform.localPosition);
+        H.Near(new Vector3(3, 10, 0), fx.transform.localPosition);
     }
 
     [Fact]
@@ -205,5 +212,26 @@ public class AnimationTests
         AnimationTool.isPaused = false;
         Engine.Run(0.3f);
         Assert.True(done[1]);
+        var w = new GameObject("w").AddComponent<Waiter>();
+        int ends = 0;
+        IEnumerator Same()
+        {
+            yield return w.StartCoroutine(w.Wait(0.2f));
+            ends++;
+        }
+        w.StartCoroutine(Same());
+        Engine.Run(0.1f);
+        w.gameObject.SetActive(false);
+        w.gameObject.SetActive(true);
+        w.StartCoroutine(Same());
+        Engine.Run(0.3f);
+        Assert.Equal(0, ends);
+        Engine.Run(0.5f);
+        Assert.Equal(1, ends);
+    }
+
+    class Waiter : TrunkAnimation
+    {
+        public IEnumerator Wait(float t) => WaitTime(t, 1);
     }
 }

@@ -52,6 +52,8 @@ public class ScreenTests
         Assert.True(!H.On("Help") && H.On("MainMenu"));
         H.Key(K.Escape);
         Assert.True(H.On("QuitGame"));
+        H.Send("OnMainClick");
+        Assert.False(H.On("BlueOpen"));
         H.Key(K.Return);
         Assert.True(!H.On("QuitGame") && H.On("MainMenu") && !Engine.quit);
         H.Key(K.Escape, 2);
