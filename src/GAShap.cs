@@ -28,7 +28,7 @@ public class GAShap : MonoBehaviour {
         // second call with true toggles it off.
         if (r && !helpShap) {
             helpShap = GameObject.Instantiate(GAScene.instance.shapes[type]);
-            helpShap.gameObject.SetActive(true);
+            helpShap.SetActive(true);
             helpShap.transform.SetParent(transform.parent);
             helpShap.transform.localScale = transform.localScale;
             helpShap.transform.localEulerAngles = transform.localEulerAngles;
@@ -45,8 +45,8 @@ public class GAShap : MonoBehaviour {
     /// false.
     /// </summary>
     public bool ShowTmp(int num) {
-        numObj.gameObject.SetActive(num == 0);
-        line.gameObject.SetActive(num == 0);
+        numObj.SetActive(num == 0);
+        line.SetActive(num == 0);
         bool remove = true;
         if (tmpShap) {
             remove = false;
@@ -66,7 +66,7 @@ public class GAShap : MonoBehaviour {
 
 
         tmpShap = GameObject.Instantiate(GAScene.instance.shapes[num]);
-        tmpShap.gameObject.SetActive(true);
+        tmpShap.SetActive(true);
         tmpShap.transform.SetParent(transform.parent);
         //1x1 变成 2x2;2x2 变成 1x1
         float scale = 1f;
@@ -127,8 +127,8 @@ public class GAShap : MonoBehaviour {
             Destroy(helpShap);
         }
 
-        numObj.gameObject.SetActive(true);
-        line.gameObject.SetActive(true);
+        numObj.SetActive(true);
+        line.SetActive(true);
         mr.enabled = false;
     }
 
@@ -137,14 +137,14 @@ public class GAShap : MonoBehaviour {
             Destroy(tmpShap);
         }
 
-        numObj.gameObject.SetActive(false);
-        line.gameObject.SetActive(false);
+        numObj.SetActive(false);
+        line.SetActive(false);
         mr.enabled = true;
     }
 
     public void HideShape() {
-        numObj.gameObject.SetActive(false);
-        line.gameObject.SetActive(false);
+        numObj.SetActive(false);
+        line.SetActive(false);
         mr.enabled = false;
     }
 

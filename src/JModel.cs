@@ -54,8 +54,7 @@ public class JModel
             
             if (rst.ContainsKey(key))
             {
-                    double dd = (double)rst[key];
-                    int val = (int)dd;
+                    int val = (int)(double)rst[key];
                     
                 if (val > 0)
                 {

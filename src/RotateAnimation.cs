@@ -12,10 +12,6 @@ public class RotateAnimation : TTweenAnimation
     public Vector3 to = Vector3.one * 180;
     protected override void TweenPlayIntervarl(float value)
     {
-        tv3 = transform.localEulerAngles;
-
-        tv3 = from * (1 - value) + to * value;
-
-        transform.localEulerAngles = tv3;
+        transform.localEulerAngles = from * (1 - value) + to * value;
     }
 }

@@ -46,8 +46,7 @@ public class STCLevelSelectPage : MonoBehaviour,IBeginDragHandler, IDragHandler,
 	        items[i].GetComponent<Button>().onClick.AddListener(()=> {
 	            // Slot names are rewritten to "LvPrefab"+level in ShowSelect, so Substring(8)
 	            // recovers the level number, e.g. "LvPrefab12" gives 12.
-	            var cc =int.Parse(t.name.Substring(8));
-	            PlayClick(cc);
+	            PlayClick(int.Parse(t.name.Substring(8)));
 	        });
 	    }
 	    close.onClick.AddListener(Handle_Close);
@@ -211,13 +210,11 @@ public class STCLevelSelectPage : MonoBehaviour,IBeginDragHandler, IDragHandler,
             // overlap both neighbours.
             for (var i = 0;i < 4;i++)
             {
-                var it = items[i];
-                it.transform.SetSiblingIndex(i);    
+                items[i].transform.SetSiblingIndex(i);
             }
             for (var i = 4; i < 7; i++)
             {
-                var it = items[i];
-                it.transform.SetSiblingIndex(7-i);
+                items[i].transform.SetSiblingIndex(7-i);
             }
 
             for (var i = 0; i < items.Count; i++)
@@ -254,8 +251,7 @@ public class STCLevelSelectPage : MonoBehaviour,IBeginDragHandler, IDragHandler,
                         {
                             // Stars are named in reverse, so Star2 lights for 1 star and Star0
                             // only for 3.
-                            var go = item.transform.Find("UnLock/Star" + (3 - 1 - j)).gameObject;
-                            go.gameObject.SetActive(star >= j + 1);
+                            item.transform.Find("UnLock/Star" + (3 - 1 - j)).gameObject.SetActive(star >= j + 1);
                         }
                         
 
@@ -287,16 +283,14 @@ public class STCLevelSelectPage : MonoBehaviour,IBeginDragHandler, IDragHandler,
             xg += delta * 0.5f;
             tt.anchoredPosition = pos;
 
-            var temp = pos.x - this.pos[3].x;
-            temp = xg;
-            var t = Mathf.Abs(temp);
+            var t = Mathf.Abs(xg);
 
             // After 100 units of accumulated drag one step is taken and dragging stops until the
             // next drag begins.
             if (t > 100)
             {
                 var prevSelect = selectLevel;
-                if (temp > 0)
+                if (xg > 0)
                 {
                     selectLevel--;
                 }

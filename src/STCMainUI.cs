@@ -99,7 +99,7 @@ public class STCMainUI : MonoBehaviour
         gameObject.SetActive(true);
         JModel.Init();
         AudioManager.instance.PlayMusic("bg_main");
-        mask.gameObject.SetActive(false);
+        mask.SetActive(false);
         ButtonControllers.instance.SetBtns(playBtn,achiveBtn,timControlBtn,helpBtn,movieBtn);
 	    // Escape on the main menu opens the quit dialog rather than quitting.
 	    ButtonControllers.instance.OnEscape = () =>

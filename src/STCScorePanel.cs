@@ -57,7 +57,7 @@ public class STCScorePanel : MonoBehaviour
             var row = i / 3;
             var colum = i % 3;
 
-            var cc = items[i].gameObject;
+            var cc = items[i];
             // A level counts as finished once it has at least one star; finished levels show their
             // play art and name.
             bool finishedLevel = JModel.GetStar(i + 1) >= 1;
@@ -157,8 +157,7 @@ public class STCScorePanel : MonoBehaviour
         else
         {
             var index = sy * 3 + sx;
-            var go = content.GetChild(index).gameObject.transform.Find("Select").gameObject;
-            go.gameObject.SetActive(true);
+            content.GetChild(index).Find("Select").gameObject.SetActive(true);
 
             // Scrolls so the selected row sits at the top.
             content.anchoredPosition = new Vector2(0, -sy * gap.y);
@@ -176,8 +175,7 @@ public class STCScorePanel : MonoBehaviour
             var index = sy * 3 + sx;
             // Cells are content's children in creation order, so items[index] and
             // content.GetChild(index) are the same cell.
-            var go = items[index].gameObject.transform.Find("Select").gameObject;
-            go.gameObject.SetActive(false);
+            items[index].transform.Find("Select").gameObject.SetActive(false);
         }
     }
     int sx = 0;

@@ -29,8 +29,8 @@ public class STCSplash : MonoBehaviour
     public void Show()
     {
         ButtonControllers.instance.OnEscape = null;
-        Logo.gameObject.GetComponent<CanvasGroup>().alpha = 1;
-        Logo.gameObject.transform.localScale = Vector3.one;
+        Logo.GetComponent<CanvasGroup>().alpha = 1;
+        Logo.transform.localScale = Vector3.one;
         
         ButtonControllers.instance.SetBtns(btn);
         aa.isClock = true;
@@ -48,7 +48,7 @@ public class STCSplash : MonoBehaviour
         gameObject.SetActive(true);
         for (int i = 0; i < pages.Length; i++)
         {
-            pages[i].gameObject.SetActive(false);
+            pages[i].SetActive(false);
             // Adds a new AlphaAnimation on each run; ShowOne and HideOne reuse it through
             // GetComponent.
             var ala = pages[i].AddComponent<AlphaAnimation>();
@@ -58,7 +58,7 @@ public class STCSplash : MonoBehaviour
         }
         for (int i = 0; i < mng.Length; i++)
         {
-            mng[i].gameObject.SetActive(true);
+            mng[i].SetActive(true);
         }
 
 
@@ -143,7 +143,7 @@ public class STCSplash : MonoBehaviour
             // Deactivate only after the fade has had time to finish.
             yield return new WaitForSeconds(0.5f);
         }
-        pages[index].gameObject.SetActive(false);
+        pages[index].SetActive(false);
     }
     void Update()
     {

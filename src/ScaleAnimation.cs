@@ -12,8 +12,6 @@ public class ScaleAnimation : TTweenAnimation
 
     protected override void TweenPlayIntervarl(float value)
     {
-        tv3 = from * (1 - value) + to * value;
-
-        transform.localScale = tv3;
+        transform.localScale = from * (1 - value) + to * value;
     }
 }

@@ -87,7 +87,6 @@ namespace UnityEngine
         public Transform transform { get; private set; }
         public bool activeSelf { get; internal set; } = true;
         public bool activeInHierarchy => activeSelf && !isAsset && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-        public GameObject gameObject => this;
 
         public GameObject(string name, params Type[] components)
         {
