@@ -14,8 +14,7 @@ public class STCSplash : MonoBehaviour
     public GameObject simulator;
     void Start()
     {
-        // -1 is Unity's SleepTimeout.NeverSleep, keeping the screen on.
-        Screen.sleepTimeout = -1;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         BlueToothManager.Init();
 		BlueToothManager.instance.ConnectBlue();
         simulator.SetActive(false);

@@ -271,6 +271,11 @@ namespace UnityEngine
         public static int sleepTimeout;
     }
 
+    public static class SleepTimeout
+    {
+        public const int NeverSleep = -1;
+    }
+
     // The log goes to standard error, beside what the player prints of the screen.
     public static class Debug
     {
