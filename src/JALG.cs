@@ -8,7 +8,7 @@ using XUPorterJSON;
 
 public class JALG
 {
-    static int battleLv = -2;
+    static int uiModeType = -2;
 
     /// <summary>
     /// 是否是大屏幕，如果是返回True
@@ -17,13 +17,13 @@ public class JALG
     public static bool isTV()
     {
         // -2 marks "not queried yet"; the Android UI mode is read once and cached for later calls.
-        if (battleLv == -2)
+        if (uiModeType == -2)
         {
-            battleLv = GetType();
+            uiModeType = GetUIModeType();
         }
 
         // 4 is UI_MODE_TYPE_TELEVISION in the list above.
-        if (battleLv == 4) return true;
+        if (uiModeType == 4) return true;
         return false;
 
     }
@@ -39,7 +39,7 @@ public class JALG
     /// 6,UI_MODE_TYPE_WATCH
     /// </summary>
     /// <returns></returns>
-    static int GetType()
+    static int GetUIModeType()
     {
         // Uses Android Java APIs, so this only runs on an Android player.
         AndroidJavaClass playerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");

@@ -30,12 +30,12 @@ public class STCLevelSelectPage : MonoBehaviour,IBeginDragHandler, IDragHandler,
     private int rowSelect = 1;
 
     private bool isDrag;
-    private float xg;
+    private float dragX;
 
     /// <summary>
     /// Time of the last accepted carousel move; -1 means none yet.
     /// </summary>
-    private float tst = -1;
+    private float lastMoveTime = -1;
 
 	void Awake()
 	{
@@ -85,24 +85,24 @@ public class STCLevelSelectPage : MonoBehaviour,IBeginDragHandler, IDragHandler,
     }
 
     /// <summary>
-    /// An offset above 0 is a level taken from a clicked slot; otherwise the arrow-selected level
+    /// A clickedLevel above 0 comes from a clicked slot; otherwise the arrow-selected level
     /// is played. Returns true whenever the level row has focus, even if the level is beyond
     /// GetMaxLv and nothing starts.
     /// </summary>
-    private bool PlayClick(int offset)
+    private bool PlayClick(int clickedLevel)
     {
         if (rowSelect == 1)
         {
-            var go = selectLevel;
-            if (offset > 0)
+            var level = selectLevel;
+            if (clickedLevel > 0)
             {
-                go = offset;
+                level = clickedLevel;
             }
-            if (go <= JModel.GetMaxLv())
+            if (level <= JModel.GetMaxLv())
             {
 
                 Hide();
-                game.Play(go);
+                game.Play(level);
             }
             return true;
         }
@@ -158,7 +158,7 @@ public class STCLevelSelectPage : MonoBehaviour,IBeginDragHandler, IDragHandler,
     /// <summary>
     /// Length of one slide tween; moves arriving within this window are rejected.
     /// </summary>
-    const float tt = 0.3f;
+    const float slideTime = 0.3f;
     void ShowSelect(int prevSelect)
     {
 
@@ -170,12 +170,12 @@ public class STCLevelSelectPage : MonoBehaviour,IBeginDragHandler, IDragHandler,
         {
             // A move during the running tween is undone by restoring prevSelect, so slot order
             // never gets ahead of the animations.
-            if (tst > 0 && Time.time - tst < tt + 0.01f)
+            if (lastMoveTime > 0 && Time.time - lastMoveTime < slideTime + 0.01f)
             {
                 selectLevel = prevSelect;
                 return;
             }
-            tst = Time.time;
+            lastMoveTime = Time.time;
             ButtonControllers.instance.SetBtns();
 
             // Moving right: the leftmost slot wraps to the far right and jumps there without a
@@ -187,7 +187,7 @@ public class STCLevelSelectPage : MonoBehaviour,IBeginDragHandler, IDragHandler,
                 items.Add(first);
                 for (var i = 0; i < items.Count - 1; i++)
                 {
-                    LeanTween.move(items[i].transform as RectTransform, pos[i], tt);
+                    LeanTween.move(items[i].transform as RectTransform, pos[i], slideTime);
                 }
                 (items[6].transform as RectTransform).anchoredPosition = pos[6];
             }
@@ -201,7 +201,7 @@ public class STCLevelSelectPage : MonoBehaviour,IBeginDragHandler, IDragHandler,
 
                 for (var i = 1; i < items.Count; i++)
                 {
-                    LeanTween.move(items[i].transform as RectTransform, pos[i], tt);
+                    LeanTween.move(items[i].transform as RectTransform, pos[i], slideTime);
                 }
                 (items[0].transform as RectTransform).anchoredPosition = pos[0];
             }
@@ -237,13 +237,13 @@ public class STCLevelSelectPage : MonoBehaviour,IBeginDragHandler, IDragHandler,
                     icon.sprite = Resources.Load<Sprite>(path);
                     icon.SetNativeSize();
 
-                    var lockcc = JModel.isUnLock(curLevel);
-                    icon.gameObject.SetActive(lockcc);
-                    item.transform.Find("Lock").gameObject.SetActive(!lockcc);
-                    item.transform.Find("UnLock").gameObject.SetActive(lockcc);
+                    var unlocked = JModel.isUnLock(curLevel);
+                    icon.gameObject.SetActive(unlocked);
+                    item.transform.Find("Lock").gameObject.SetActive(!unlocked);
+                    item.transform.Find("UnLock").gameObject.SetActive(unlocked);
 
 
-                    if (lockcc)
+                    if (unlocked)
                     {
                         item.transform.Find("UnLock/LevelLabel").GetComponent<Text>().text = curLevel.ToString();
                         var star = JModel.GetStar(curLevel);
@@ -268,7 +268,7 @@ public class STCLevelSelectPage : MonoBehaviour,IBeginDragHandler, IDragHandler,
     public  void OnBeginDrag(PointerEventData eventData)
     {
         isDrag = true;
-        xg = 0;
+        dragX = 0;
     }
 
     public  void OnDrag(PointerEventData eventData)
@@ -276,21 +276,19 @@ public class STCLevelSelectPage : MonoBehaviour,IBeginDragHandler, IDragHandler,
         var delta = eventData.delta.x;
         if (isDrag)
         {
-            var tt = items[3].transform as RectTransform;
-            var pos = tt.anchoredPosition;
-            // The drag moves the centre slot at half speed and accumulates in xg.
+            var center = items[3].transform as RectTransform;
+            var pos = center.anchoredPosition;
+            // The drag moves the centre slot at half speed and accumulates in dragX.
             pos.x += delta * 0.5f;
-            xg += delta * 0.5f;
-            tt.anchoredPosition = pos;
-
-            var t = Mathf.Abs(xg);
+            dragX += delta * 0.5f;
+            center.anchoredPosition = pos;
 
             // After 100 units of accumulated drag one step is taken and dragging stops until the
             // next drag begins.
-            if (t > 100)
+            if (Mathf.Abs(dragX) > 100)
             {
                 var prevSelect = selectLevel;
-                if (xg > 0)
+                if (dragX > 0)
                 {
                     selectLevel--;
                 }
@@ -300,7 +298,7 @@ public class STCLevelSelectPage : MonoBehaviour,IBeginDragHandler, IDragHandler,
                 }
                 selectLevel = Mathf.Clamp(selectLevel, 1, JModel.totalLevel);
                 ShowSelect(prevSelect);
-                tt.anchoredPosition = this.pos[3];
+                center.anchoredPosition = this.pos[3];
                 isDrag = false;
             }
         }
@@ -311,7 +309,7 @@ public class STCLevelSelectPage : MonoBehaviour,IBeginDragHandler, IDragHandler,
         if (isDrag)
         {
             // A drag released before the threshold springs the centre slot back.
-            LeanTween.move(items[3].transform as RectTransform, pos[3], 0.3f);
+            LeanTween.move(items[3].transform as RectTransform, pos[3], slideTime);
         }
         isDrag = false;
     }

@@ -26,14 +26,14 @@ public class STCScorePanel : MonoBehaviour
 	    for (int i = 0; i < JModel.totalLevel; ++i)
 	    {
             var row = i / 3;
-            var colum = i % 3;
+            var column = i % 3;
 
-            var cc = GameObject.Instantiate(prefab,content);
-	        items.Add(cc);
-            cc.SetActive(true);
+            var cell = GameObject.Instantiate(prefab,content);
+	        items.Add(cell);
+            cell.SetActive(true);
 
-	        var t = cc.transform as RectTransform;
-            t.anchoredPosition = new Vector2(colum*gap.x,row*gap.y) + startPos;
+	        var t = cell.transform as RectTransform;
+            t.anchoredPosition = new Vector2(column*gap.x,row*gap.y) + startPos;
 	    }
 
 	    // Content height covers every row plus margin so the ScrollRect can reach the last row.
@@ -54,24 +54,21 @@ public class STCScorePanel : MonoBehaviour
 
         for (var i = 0; i < JModel.totalLevel; i++)
         {
-            var row = i / 3;
-            var colum = i % 3;
-
-            var cc = items[i];
+            var cell = items[i];
             // A level counts as finished once it has at least one star; finished levels show their
             // play art and name.
             bool finishedLevel = JModel.GetStar(i + 1) >= 1;
 
-            cc.transform.Find("A1").gameObject.SetActive(!finishedLevel);
-            cc.transform.Find("A2").gameObject.SetActive(finishedLevel);
+            cell.transform.Find("A1").gameObject.SetActive(!finishedLevel);
+            cell.transform.Find("A2").gameObject.SetActive(finishedLevel);
 
 
-            var icon = cc.transform.Find("Icon").GetComponent<Image>();
+            var icon = cell.transform.Find("Icon").GetComponent<Image>();
             var path = finishedLevel ? "play/L" + JALG.EncodeNum(i + 1) : "achive/s" +JALG.EncodeNum(i+1);
             icon.sprite = Resources.Load<Sprite>(path);
             icon.SetNativeSize();
 
-            var name = cc.transform.Find("Name").GetComponent<Image>();
+            var name = cell.transform.Find("Name").GetComponent<Image>();
             name.gameObject.SetActive(finishedLevel);
             if (finishedLevel)
             {

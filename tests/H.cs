@@ -21,7 +21,7 @@ static class H
         AnimationTool.isPaused = false;
         AnimationTool.timeScale = 1;
         AndroidJavaObject.uiModeType = 4;
-        typeof(JALG).GetField("battleLv", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, -2);
+        typeof(JALG).GetField("uiModeType", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, -2);
         JModel.kind = JYDTZLevel.LV1;
     }
 
