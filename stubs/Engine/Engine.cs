@@ -1,4 +1,4 @@
-// Stand-in for Unity's player loop: frames in simulated time, coroutines, Time, Input, Application, Debug and Screen.
+// Stand-in for Unity's player loop: frames in simulated time, coroutines, Time, Input, Application, Debug, Screen and SleepTimeout.
 // Engine is not Unity API: it is what the player and the tests call to act as the engine.
 using System;
 using System.Collections;
